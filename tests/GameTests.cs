@@ -37,11 +37,9 @@ namespace Elude_Extinction.Tests
             game.UpdateMenu(MouseAt(center, ButtonState.Released));
         }
 
-        private Meteorite MeteoriteOnPlayer()
+        private void MeteoriteOnPlayer()
         {
-            Meteorite meteorite = new Meteorite { Position = game.player.playerPosition };
-            game.meteorites.Add(meteorite);
-            return meteorite;
+            game.meteorites.Add(new Meteorite { Position = game.player.playerPosition });
         }
 
         [Fact]
